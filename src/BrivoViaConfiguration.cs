@@ -19,16 +19,16 @@ internal class BrivoViaConfiguration
         this.officeSuiteSettingsRepository = officeSuiteSettingsRepository;
         // Subscribing here means every instance raises DataChanged when another process changes
         // the shared data.
-        officeSuiteSettingsRepository.SubscribeForNotifications<IBrivoViaSettings>(OnBrivoViaSettingsChanged, null);
+        officeSuiteSettingsRepository.SubscribeForNotifications<IMSConnectSettings>(OnBrivoViaSettingsChanged, null);
     }
 
     public event EventHandler<EventArgs> DataChanged;
 
-    public BrivoViaConfigurationData Data => ReadConfiguration(officeSuiteSettingsRepository.Read<IBrivoViaSettings>());
+    public BrivoViaConfigurationData Data => ReadConfiguration(officeSuiteSettingsRepository.Read<IMSConnectSettings>());
 
     public void ReadWriteAtomic(Func<BrivoViaConfigurationData, bool> action)
     {
-        officeSuiteSettingsRepository.ReadWriteAtomic<IBrivoViaSettings>(brivoViaSettings =>
+        officeSuiteSettingsRepository.ReadWriteAtomic<IMSConnectSettings>(brivoViaSettings =>
         {
             var data = ReadConfiguration(brivoViaSettings);
             if (!action(data))
@@ -51,7 +51,7 @@ internal class BrivoViaConfiguration
         });
     }
 
-    private BrivoViaConfigurationData ReadConfiguration(IBrivoViaSettings brivoViaSettings)
+    private BrivoViaConfigurationData ReadConfiguration(IMSConnectSettings brivoViaSettings)
     {
         var data = new BrivoViaConfigurationData();
         // Empty or missing stored data yields a fresh default object instead of a deserialization
@@ -64,7 +64,7 @@ internal class BrivoViaConfiguration
     private void OnBrivoViaSettingsChanged(IEnumerable<string> propertiesChanged)
     {
         // Only changes to the Data property raise DataChanged; other setting changes are ignored.
-        if (propertiesChanged.Any(p => p == nameof(IBrivoViaSettings.Data)))
+        if (propertiesChanged.Any(p => p == nameof(IMSConnectSettings.Data)))
         {
             DataChanged?.Invoke(this, EventArgs.Empty);
         }

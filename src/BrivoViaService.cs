@@ -10,9 +10,10 @@ using QuareFen.BrivoVia.Login;
 using QuareFen.BrivoVia.Services;
 using QuareFen.BrivoVia.SingleSign;
 using QuareFen.Telemetry;
-using OfficeSuite.BrivoVia.Contracts;
-using OfficeSuite.BrivoVia.Data;
-using OfficeSuite.BrivoVia.Data.Login;
+using OfficeSuite.MSConnect.Contracts;
+using OfficeSuite.MSConnect.Data;
+using OfficeSuite.MSConnect.Data.Login;
+using OfficeSuite.MSConnect.Exceptions;
 using OfficeSuite.Settings;
 using System;
 using System.Collections.Generic;
@@ -28,7 +29,7 @@ namespace QuareFen.BrivoVia;
 /// <summary>
 ///     Generic BrivoVia service.
 /// </summary>
-public sealed class BrivoViaService : IBrivoViaService, IUserProvider
+public sealed class BrivoViaService : IMSConnectService, IUserProvider
 {
     private readonly TimeSpan refreshTokenTimeSpan;
     private readonly IBrivoViaAPI api;
@@ -87,7 +88,7 @@ public sealed class BrivoViaService : IBrivoViaService, IUserProvider
 
     public DateTime LastCheckForFeatures => cachedData?.LastCheckForFeatures ?? DateTime.MinValue;
 
-    public IBrivoVia Api => api;
+    public IMSConnect Api => api;
 
     public IMSEvents EventApi => eventApi;
 
@@ -104,7 +105,7 @@ public sealed class BrivoViaService : IBrivoViaService, IUserProvider
         Func<ISingleSignStore> singleSignStoreFactory,
         IDeviceInfoLoader deviceInfoLoader,
         ILogger logger,
-        BrivoViaServiceConfig msConfig,
+        MSConnectServiceConfig msConfig,
         ITelemetry telemetry)
     {
         user = User.Empty;
@@ -408,7 +409,7 @@ public sealed class BrivoViaService : IBrivoViaService, IUserProvider
                         {
                             // All four updates share one atomic write, so listeners see login,
                             // purchase, subscriptions and channel product change together.
-                            HandleLoginDataCore(loginData, loginType, isSingleSign, isPurchaseAssociated, data);
+                            HandleLoginDataCore(loginData, (Data.LoginType)loginType, isSingleSign, isPurchaseAssociated, data);
                             HandlePurchaseCore(extendedFeatures, data);
                             HandleSubscriptionsCore(extendedFeatures, data);
                             HandleChannelProductCore(channelProducts, data);
@@ -515,9 +516,9 @@ public sealed class BrivoViaService : IBrivoViaService, IUserProvider
         });
     }
 
-    private OfficeSuite.BrivoVia.Data.ChannelProductActivation GetLatestChannelProduct(IEnumerable<OfficeSuite.BrivoVia.Data.ChannelProductActivation> channelProducts)
+    private OfficeSuite.MSConnect.Data.ChannelProductActivation GetLatestChannelProduct(IEnumerable<OfficeSuite.MSConnect.Data.ChannelProductActivation> channelProducts)
     {
-        OfficeSuite.BrivoVia.Data.ChannelProductActivation latestChannelProduct = null;
+        OfficeSuite.MSConnect.Data.ChannelProductActivation latestChannelProduct = null;
         if (channelProducts != null && channelProducts.Any())
         {
             // The most recently activated product wins; null or empty input gives null, which
@@ -542,7 +543,7 @@ public sealed class BrivoViaService : IBrivoViaService, IUserProvider
     /// <summary>
     /// Serializes user operations behind the last background task, then gives each call a fresh
     /// token source so AbortOperation targets the running call. Any failure after a cancel is
-    /// reported as BrivoViaCanceled.
+    /// reported as MSConnectCanceled.
     /// </summary>
     private async Task<T> BrivoViaFunction<T>(Func<Task<T>> f)
     {
@@ -559,7 +560,7 @@ public sealed class BrivoViaService : IBrivoViaService, IUserProvider
         {
             if (cancellationSource.IsCancellationRequested)
             {
-                throw new BrivoViaCanceled();
+                throw new MSConnectCanceled();
             }
 
             throw;
@@ -581,7 +582,7 @@ public sealed class BrivoViaService : IBrivoViaService, IUserProvider
         {
             if (cancellationSource.IsCancellationRequested)
             {
-                throw new BrivoViaCanceled();
+                throw new MSConnectCanceled();
             }
 
             throw;
@@ -755,7 +756,7 @@ public sealed class BrivoViaService : IBrivoViaService, IUserProvider
         {
             logger.LogInfo("Token not refreshed because of", ex);
         }
-        catch (BrivoViaException err)
+        catch (MSConnectException err)
         {
             await UpdateData(
                 (data) =>
@@ -1171,7 +1172,7 @@ public sealed class BrivoViaService : IBrivoViaService, IUserProvider
         await DoRefreshPurchase(cancellationToken);
         try
         {
-            singleSignStoreFactory().Save(data.AccountId, data.Token, OfficeSuite.BrivoVia.Data.LoginKind.LoginWithMy);
+            singleSignStoreFactory().Save(data.AccountId, data.Token, OfficeSuite.MSConnect.Data.LoginKind.LoginWithMy);
         }
         catch (System.Exception e)
         {
@@ -1210,7 +1211,7 @@ public sealed class BrivoViaService : IBrivoViaService, IUserProvider
         {
             // Uses User.LoginType after HandleLoginData, which kept the stored login type because
             // loginType was null.
-            singleSignStoreFactory().UpdateToken(loginData.Token, loginData.AccountId, User.LoginType);
+            singleSignStoreFactory().UpdateToken(loginData.Token, loginData.AccountId, (LoginKind)User.LoginType);
         }
         catch (System.Exception e)
         {

@@ -1,6 +1,5 @@
 using Utils = QuareFen.BrivoVia.Utils;
 using System;
-using OfficeSuite.MSConnect.Models;
 
 namespace QuareFen.BrivoVia.Data;
 

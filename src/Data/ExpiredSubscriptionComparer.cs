@@ -1,4 +1,4 @@
-using OfficeSuite.BrivoVia.Data;
+using OfficeSuite.MSConnect.Data;
 using System.Collections.Generic;
 using System.Linq;
 

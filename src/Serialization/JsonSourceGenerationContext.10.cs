@@ -316,7 +316,7 @@ namespace QuareFen.BrivoVia.Serialization
             if (type == typeof(global::QuareFen.BrivoVia.Data.LastPaymentData)) return Create_LastPaymentData(options);
             if (type == typeof(global::QuareFen.BrivoVia.Data.License)) return Create_License(options);
             if (type == typeof(global::QuareFen.BrivoVia.Data.LoginType)) return Create_LoginType(options);
-            if (type == typeof(global::QuareFen.BrivoVia.Data.MSConnectCachedData2)) return Create_MSConnectCachedData2(options);
+            if (type == typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)) return Create_BrivoViaCachedData2(options);
             if (type == typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2)) return Create_PurchaseInfo2(options);
             if (type == typeof(global::QuareFen.BrivoVia.Data.PurchaseInfoStatus)) return Create_PurchaseInfoStatus(options);
             if (type == typeof(global::QuareFen.BrivoVia.Data.SubscriptionData)) return Create_SubscriptionData(options);

@@ -2,14 +2,13 @@
 
 namespace QuareFen.BrivoVia.Serialization
 {
-    [System.CodeDom.Compiler.GeneratedCode("System.Text.Json.SourceGeneration", "10.0.13.2411")]
     [System.Text.Json.Serialization.JsonSerializable(typeof(QuareFen.BrivoVia.Data.BrivoViaCachedData2), GenerationMode=System.Text.Json.Serialization.JsonSourceGenerationMode.Default)]
     public partial class JsonSourceGenerationContext : System.Text.Json.Serialization.JsonSerializerContext, System.Text.Json.Serialization.Metadata.IJsonTypeInfoResolver
     {
         /// <summary>
         /// Defines the source generated JSON serialization contract metadata for a given type.
         /// </summary>
-        public System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.DeviceInfo2> DeviceInfo2 { get; }
+        public System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.DeviceInfo2> DeviceInfo2 => _DeviceInfo2 ??= (System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.DeviceInfo2>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.DeviceInfo2));
         private static System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] DeviceInfo2PropInit(System.Text.Json.JsonSerializerOptions options)
         {
             var properties = new System.Text.Json.Serialization.Metadata.JsonPropertyInfo[19];

@@ -357,5 +357,1741 @@ namespace QuareFen.BrivoVia.Serialization
         /// Defines the source generated JSON serialization contract metadata for a given type.
         /// </summary>
         public JsonTypeInfo<global::QuareFen.BrivoVia.Data.ChannelProductData> ChannelProductData => _ChannelProductData ??= (JsonTypeInfo<global::QuareFen.BrivoVia.Data.ChannelProductData>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.ChannelProductData));
+
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.BrivoViaCachedData2> BrivoViaCachedData2
+        #nullable enable annotations
+        {
+            get => _BrivoViaCachedData2 ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.BrivoViaCachedData2>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.BrivoViaCachedData2> Create_BrivoViaCachedData2(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.BrivoViaCachedData2>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.BrivoViaCachedData2> jsonTypeInfo))
+            {
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::QuareFen.BrivoVia.Data.BrivoViaCachedData2>
+                {
+                    ObjectCreator = () => new global::QuareFen.BrivoVia.Data.BrivoViaCachedData2(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = _ => BrivoViaCachedData2PropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    ConstructorAttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetConstructor(InstanceMemberBindingFlags, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    SerializeHandler = BrivoViaCachedData2SerializeHandler,
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::QuareFen.BrivoVia.Data.BrivoViaCachedData2>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private static global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] BrivoViaCachedData2PropInit(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            var properties = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[12];
+
+            var info0 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::System.DateTime>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).LastPing,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).LastPing = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "LastPing",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("LastPing", InstanceMemberBindingFlags, null, typeof(global::System.DateTime), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::System.DateTime>(options, info0);
+
+            var info1 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::System.DateTime>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).LastCheckForFeatures,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).LastCheckForFeatures = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "LastCheckForFeatures",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("LastCheckForFeatures", InstanceMemberBindingFlags, null, typeof(global::System.DateTime), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[1] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::System.DateTime>(options, info1);
+
+            var info2 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::System.DateTime>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).LastRefreshToken,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).LastRefreshToken = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "LastRefreshToken",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("LastRefreshToken", InstanceMemberBindingFlags, null, typeof(global::System.DateTime), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[2] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::System.DateTime>(options, info2);
+
+            var info3 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<int>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).MaxAccounts,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).MaxAccounts = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "MaxAccounts",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("MaxAccounts", InstanceMemberBindingFlags, null, typeof(int), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[3] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<int>(options, info3);
+
+            var info4 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.UserInfoData2>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).UserData,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).UserData = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "UserData",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("UserData", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.UserInfoData2), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[4] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.UserInfoData2>(options, info4);
+
+            var info5 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.PurchaseInfo2>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).Purchase,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).Purchase = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Purchase",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("Purchase", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[5] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.PurchaseInfo2>(options, info5);
+
+            var info6 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.SubscriptionData[]>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).Subscriptions,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).Subscriptions = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Subscriptions",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("Subscriptions", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.SubscriptionData[]), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[6] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.SubscriptionData[]>(options, info6);
+
+            var info7 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.ChannelProductData>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).ChannelProduct,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).ChannelProduct = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "ChannelProduct",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("ChannelProduct", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.ChannelProductData), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[7] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.ChannelProductData>(options, info7);
+
+            var info8 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.PurchaseInfo2>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).ActivationKeyPurchase,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).ActivationKeyPurchase = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "ActivationKeyPurchase",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("ActivationKeyPurchase", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[8] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.PurchaseInfo2>(options, info8);
+
+            var info9 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.DeviceInfo2>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).DeviceInfo,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).DeviceInfo = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "DeviceInfo",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("DeviceInfo", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.DeviceInfo2), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[9] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.DeviceInfo2>(options, info9);
+
+            var info10 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).FirebaseToken,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).FirebaseToken = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "FirebaseToken",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("FirebaseToken", InstanceMemberBindingFlags, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[10] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<string>(options, info10);
+
+            var info11 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.ActiveEventPayload2>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).LastActiveEvent,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)obj).LastActiveEvent = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "LastActiveEvent",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.BrivoViaCachedData2).GetProperty("LastActiveEvent", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.ActiveEventPayload2), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[11] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.ActiveEventPayload2>(options, info11);
+
+            return properties;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void BrivoViaCachedData2SerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.BrivoViaCachedData2? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartObject();
+
+            writer.WriteString(PropName_LastPing, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).LastPing);
+            writer.WriteString(PropName_LastCheckForFeatures, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).LastCheckForFeatures);
+            writer.WriteString(PropName_LastRefreshToken, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).LastRefreshToken);
+            writer.WriteNumber(PropName_MaxAccounts, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).MaxAccounts);
+            writer.WritePropertyName(PropName_UserData);
+            UserInfoData2SerializeHandler(writer, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).UserData);
+            writer.WritePropertyName(PropName_Purchase);
+            PurchaseInfo2SerializeHandler(writer, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).Purchase);
+            writer.WritePropertyName(PropName_Subscriptions);
+            SubscriptionDataArraySerializeHandler(writer, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).Subscriptions);
+            writer.WritePropertyName(PropName_ChannelProduct);
+            ChannelProductDataSerializeHandler(writer, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).ChannelProduct);
+            writer.WritePropertyName(PropName_ActivationKeyPurchase);
+            PurchaseInfo2SerializeHandler(writer, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).ActivationKeyPurchase);
+            writer.WritePropertyName(PropName_DeviceInfo);
+            DeviceInfo2SerializeHandler(writer, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).DeviceInfo);
+            writer.WriteString(PropName_FirebaseToken, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).FirebaseToken);
+            writer.WritePropertyName(PropName_LastActiveEvent);
+            ActiveEventPayload2SerializeHandler(writer, ((global::QuareFen.BrivoVia.Data.BrivoViaCachedData2)value).LastActiveEvent);
+
+            writer.WriteEndObject();
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ChannelProductData> Create_ChannelProductData(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.ChannelProductData>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ChannelProductData> jsonTypeInfo))
+            {
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::QuareFen.BrivoVia.Data.ChannelProductData>
+                {
+                    ObjectCreator = () => new global::QuareFen.BrivoVia.Data.ChannelProductData(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = _ => ChannelProductDataPropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    ConstructorAttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ChannelProductData).GetConstructor(InstanceMemberBindingFlags, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    SerializeHandler = ChannelProductDataSerializeHandler,
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::QuareFen.BrivoVia.Data.ChannelProductData>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private static global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] ChannelProductDataPropInit(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            var properties = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[2];
+
+            var info0 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ChannelProductData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ChannelProductData)obj).RateProductUrl,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ChannelProductData)obj).RateProductUrl = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "RateProductUrl",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ChannelProductData).GetProperty("RateProductUrl", InstanceMemberBindingFlags, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<string>(options, info0);
+
+            var info1 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ChannelProductData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ChannelProductData)obj).Channel,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ChannelProductData)obj).Channel = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Channel",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ChannelProductData).GetProperty("Channel", InstanceMemberBindingFlags, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[1] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<string>(options, info1);
+
+            return properties;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void ChannelProductDataSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.ChannelProductData? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartObject();
+
+            writer.WriteString(PropName_RateProductUrl, ((global::QuareFen.BrivoVia.Data.ChannelProductData)value).RateProductUrl);
+            writer.WriteString(PropName_Channel, ((global::QuareFen.BrivoVia.Data.ChannelProductData)value).Channel);
+
+            writer.WriteEndObject();
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.DeviceInfo2> Create_DeviceInfo2(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.DeviceInfo2>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.DeviceInfo2> jsonTypeInfo))
+            {
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::QuareFen.BrivoVia.Data.DeviceInfo2>
+                {
+                    ObjectCreator = () => new global::QuareFen.BrivoVia.Data.DeviceInfo2(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = _ => DeviceInfo2PropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    ConstructorAttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.DeviceInfo2).GetConstructor(InstanceMemberBindingFlags, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    SerializeHandler = DeviceInfo2SerializeHandler,
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::QuareFen.BrivoVia.Data.DeviceInfo2>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void DeviceInfo2SerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.DeviceInfo2? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartObject();
+
+            writer.WriteString(PropName_OS, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).OS);
+            writer.WriteString(PropName_Form, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).Form);
+            writer.WriteString(PropName_AppVersion, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).AppVersion);
+            writer.WriteString(PropName_WindowsVersion, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).WindowsVersion);
+            writer.WriteString(PropName_WindowsName, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).WindowsName);
+            writer.WriteString(PropName_Manufacturer, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).Manufacturer);
+            writer.WriteString(PropName_Model, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).Model);
+            writer.WriteString(PropName_UserName, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).UserName);
+            writer.WriteString(PropName_BuildNumber, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).BuildNumber);
+            writer.WriteString(PropName_MachineName, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).MachineName);
+            writer.WriteString(PropName_ClientId, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).ClientId);
+            writer.WriteString(PropName_AnalyticsProperty, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).AnalyticsProperty);
+            writer.WriteString(PropName_InstallationId, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).InstallationId);
+            writer.WriteString(PropName_InstallationSource, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).InstallationSource);
+            writer.WriteNumber(PropName_Timezone, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).Timezone);
+            writer.WriteNumber(PropName_Dpi, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).Dpi);
+            writer.WriteNumber(PropName_ScreenWidth, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).ScreenWidth);
+            writer.WriteNumber(PropName_ScreenHeight, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).ScreenHeight);
+            writer.WriteBoolean(PropName_Is64BitOS, ((global::QuareFen.BrivoVia.Data.DeviceInfo2)value).Is64BitOS);
+
+            writer.WriteEndObject();
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredBenefitsData> ExpiredBenefitsData
+        #nullable enable annotations
+        {
+            get => _ExpiredBenefitsData ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredBenefitsData>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.ExpiredBenefitsData));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredBenefitsData> Create_ExpiredBenefitsData(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.ExpiredBenefitsData>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredBenefitsData> jsonTypeInfo))
+            {
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::QuareFen.BrivoVia.Data.ExpiredBenefitsData>
+                {
+                    ObjectCreator = () => new global::QuareFen.BrivoVia.Data.ExpiredBenefitsData(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = _ => ExpiredBenefitsDataPropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    ConstructorAttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiredBenefitsData).GetConstructor(InstanceMemberBindingFlags, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    SerializeHandler = ExpiredBenefitsDataSerializeHandler,
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::QuareFen.BrivoVia.Data.ExpiredBenefitsData>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private static global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] ExpiredBenefitsDataPropInit(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            var properties = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[1];
+
+            var info0 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::System.Collections.Generic.Dictionary<string, string>>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiredBenefitsData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiredBenefitsData)obj).Features,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiredBenefitsData)obj).Features = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Features",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiredBenefitsData).GetProperty("Features", InstanceMemberBindingFlags, null, typeof(global::System.Collections.Generic.Dictionary<string, string>), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::System.Collections.Generic.Dictionary<string, string>>(options, info0);
+
+            return properties;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void ExpiredBenefitsDataSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.ExpiredBenefitsData? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartObject();
+
+            writer.WritePropertyName(PropName_Features);
+            DictionaryStringStringSerializeHandler(writer, ((global::QuareFen.BrivoVia.Data.ExpiredBenefitsData)value).Features);
+
+            writer.WriteEndObject();
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData> ExpiredSubscriptionData
+        #nullable enable annotations
+        {
+            get => _ExpiredSubscriptionData ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData> Create_ExpiredSubscriptionData(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData> jsonTypeInfo))
+            {
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData>
+                {
+                    ObjectCreator = () => new global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = _ => ExpiredSubscriptionDataPropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    ConstructorAttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData).GetConstructor(InstanceMemberBindingFlags, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    SerializeHandler = ExpiredSubscriptionDataSerializeHandler,
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private static global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] ExpiredSubscriptionDataPropInit(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            var properties = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[6];
+
+            var info0 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<long>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).ExpirationTime,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).ExpirationTime = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "ExpirationTime",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData).GetProperty("ExpirationTime", InstanceMemberBindingFlags, null, typeof(long), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<long>(options, info0);
+
+            var info1 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<int>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).NumAccounts,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).NumAccounts = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "NumAccounts",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData).GetProperty("NumAccounts", InstanceMemberBindingFlags, null, typeof(int), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[1] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<int>(options, info1);
+
+            var info2 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<bool>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).HasVariableAccounts,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).HasVariableAccounts = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "HasVariableAccounts",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData).GetProperty("HasVariableAccounts", InstanceMemberBindingFlags, null, typeof(bool), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[2] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<bool>(options, info2);
+
+            var info3 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<bool>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).WasInTrialPeriod,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).WasInTrialPeriod = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "WasInTrialPeriod",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData).GetProperty("WasInTrialPeriod", InstanceMemberBindingFlags, null, typeof(bool), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[3] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<bool>(options, info3);
+
+            var info4 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).Origin,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).Origin = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Origin",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData).GetProperty("Origin", InstanceMemberBindingFlags, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[4] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<string>(options, info4);
+
+            var info5 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.ExpiredBenefitsData>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).ExpiredBenefits,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)obj).ExpiredBenefits = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "ExpiredBenefits",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData).GetProperty("ExpiredBenefits", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.ExpiredBenefitsData), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[5] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.ExpiredBenefitsData>(options, info5);
+
+            return properties;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void ExpiredSubscriptionDataSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartObject();
+
+            writer.WriteNumber(PropName_ExpirationTime, ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)value).ExpirationTime);
+            writer.WriteNumber(PropName_NumAccounts, ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)value).NumAccounts);
+            writer.WriteBoolean(PropName_HasVariableAccounts, ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)value).HasVariableAccounts);
+            writer.WriteBoolean(PropName_WasInTrialPeriod, ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)value).WasInTrialPeriod);
+            writer.WriteString(PropName_Origin, ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)value).Origin);
+            writer.WritePropertyName(PropName_ExpiredBenefits);
+            ExpiredBenefitsDataSerializeHandler(writer, ((global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData)value).ExpiredBenefits);
+
+            writer.WriteEndObject();
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]> ExpiredSubscriptionDataArray
+        #nullable enable annotations
+        {
+            get => _ExpiredSubscriptionDataArray ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]> Create_ExpiredSubscriptionDataArray(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]> jsonTypeInfo))
+            {
+                var info = new global::System.Text.Json.Serialization.Metadata.JsonCollectionInfoValues<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]>
+                {
+                    ObjectCreator = null,
+                    SerializeHandler = ExpiredSubscriptionDataArraySerializeHandler
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateArrayInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData>(options, info);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void ExpiredSubscriptionDataArraySerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartArray();
+
+            for (int i = 0; i < value.Length; i++)
+            {
+                ExpiredSubscriptionDataSerializeHandler(writer, value[i]);
+            }
+
+            writer.WriteEndArray();
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData> ExpiringSubscriptionData
+        #nullable enable annotations
+        {
+            get => _ExpiringSubscriptionData ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData> Create_ExpiringSubscriptionData(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData> jsonTypeInfo))
+            {
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData>
+                {
+                    ObjectCreator = () => new global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = _ => ExpiringSubscriptionDataPropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    ConstructorAttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData).GetConstructor(InstanceMemberBindingFlags, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    SerializeHandler = ExpiringSubscriptionDataSerializeHandler,
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private static global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] ExpiringSubscriptionDataPropInit(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            var properties = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[7];
+
+            var info0 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<long>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).ExpirationTime,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).ExpirationTime = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "ExpirationTime",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData).GetProperty("ExpirationTime", InstanceMemberBindingFlags, null, typeof(long), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<long>(options, info0);
+
+            var info1 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<int>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).NumAccounts,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).NumAccounts = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "NumAccounts",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData).GetProperty("NumAccounts", InstanceMemberBindingFlags, null, typeof(int), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[1] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<int>(options, info1);
+
+            var info2 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<bool>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).HasVariableAccounts,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).HasVariableAccounts = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "HasVariableAccounts",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData).GetProperty("HasVariableAccounts", InstanceMemberBindingFlags, null, typeof(bool), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[2] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<bool>(options, info2);
+
+            var info3 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.BenefitsAfterExpirationData>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).UserBenefitsAfterExpiration,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).UserBenefitsAfterExpiration = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "UserBenefitsAfterExpiration",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData).GetProperty("UserBenefitsAfterExpiration", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.BenefitsAfterExpirationData), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[3] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.BenefitsAfterExpirationData>(options, info3);
+
+            var info4 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<bool>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).InTrialPeriod,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).InTrialPeriod = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "InTrialPeriod",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData).GetProperty("InTrialPeriod", InstanceMemberBindingFlags, null, typeof(bool), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[4] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<bool>(options, info4);
+
+            var info5 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).Origin,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).Origin = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Origin",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData).GetProperty("Origin", InstanceMemberBindingFlags, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[5] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<string>(options, info5);
+
+            var info6 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<bool>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).EnableAutoRenewEligible,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)obj).EnableAutoRenewEligible = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "EnableAutoRenewEligible",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData).GetProperty("EnableAutoRenewEligible", InstanceMemberBindingFlags, null, typeof(bool), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[6] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<bool>(options, info6);
+
+            return properties;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void ExpiringSubscriptionDataSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartObject();
+
+            writer.WriteNumber(PropName_ExpirationTime, ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)value).ExpirationTime);
+            writer.WriteNumber(PropName_NumAccounts, ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)value).NumAccounts);
+            writer.WriteBoolean(PropName_HasVariableAccounts, ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)value).HasVariableAccounts);
+            writer.WritePropertyName(PropName_UserBenefitsAfterExpiration);
+            BenefitsAfterExpirationDataSerializeHandler(writer, ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)value).UserBenefitsAfterExpiration);
+            writer.WriteBoolean(PropName_InTrialPeriod, ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)value).InTrialPeriod);
+            writer.WriteString(PropName_Origin, ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)value).Origin);
+            writer.WriteBoolean(PropName_EnableAutoRenewEligible, ((global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData)value).EnableAutoRenewEligible);
+
+            writer.WriteEndObject();
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]> ExpiringSubscriptionDataArray
+        #nullable enable annotations
+        {
+            get => _ExpiringSubscriptionDataArray ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]> Create_ExpiringSubscriptionDataArray(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]> jsonTypeInfo))
+            {
+                var info = new global::System.Text.Json.Serialization.Metadata.JsonCollectionInfoValues<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]>
+                {
+                    ObjectCreator = null,
+                    SerializeHandler = ExpiringSubscriptionDataArraySerializeHandler
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateArrayInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData>(options, info);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void ExpiringSubscriptionDataArraySerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartArray();
+
+            for (int i = 0; i < value.Length; i++)
+            {
+                ExpiringSubscriptionDataSerializeHandler(writer, value[i]);
+            }
+
+            writer.WriteEndArray();
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData> FullSlotsSubscriptionData
+        #nullable enable annotations
+        {
+            get => _FullSlotsSubscriptionData ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData> Create_FullSlotsSubscriptionData(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData> jsonTypeInfo))
+            {
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData>
+                {
+                    ObjectCreator = () => new global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = _ => FullSlotsSubscriptionDataPropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    ConstructorAttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData).GetConstructor(InstanceMemberBindingFlags, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    SerializeHandler = FullSlotsSubscriptionDataSerializeHandler,
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private static global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] FullSlotsSubscriptionDataPropInit(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            var properties = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[1];
+
+            var info0 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<long>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData)obj).Id,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData)obj).Id = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Id",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData).GetProperty("Id", InstanceMemberBindingFlags, null, typeof(long), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<long>(options, info0);
+
+            return properties;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void FullSlotsSubscriptionDataSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartObject();
+
+            writer.WriteNumber(PropName_Id, ((global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData)value).Id);
+
+            writer.WriteEndObject();
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]> FullSlotsSubscriptionDataArray
+        #nullable enable annotations
+        {
+            get => _FullSlotsSubscriptionDataArray ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]> Create_FullSlotsSubscriptionDataArray(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]> jsonTypeInfo))
+            {
+                var info = new global::System.Text.Json.Serialization.Metadata.JsonCollectionInfoValues<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]>
+                {
+                    ObjectCreator = null,
+                    SerializeHandler = FullSlotsSubscriptionDataArraySerializeHandler
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateArrayInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData>(options, info);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void FullSlotsSubscriptionDataArraySerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartArray();
+
+            for (int i = 0; i < value.Length; i++)
+            {
+                FullSlotsSubscriptionDataSerializeHandler(writer, value[i]);
+            }
+
+            writer.WriteEndArray();
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.LastPaymentData> LastPaymentData
+        #nullable enable annotations
+        {
+            get => _LastPaymentData ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.LastPaymentData>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.LastPaymentData));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.LastPaymentData> Create_LastPaymentData(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.LastPaymentData>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.LastPaymentData> jsonTypeInfo))
+            {
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::QuareFen.BrivoVia.Data.LastPaymentData>
+                {
+                    ObjectCreator = () => new global::QuareFen.BrivoVia.Data.LastPaymentData(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = _ => LastPaymentDataPropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    ConstructorAttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.LastPaymentData).GetConstructor(InstanceMemberBindingFlags, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    SerializeHandler = LastPaymentDataSerializeHandler,
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::QuareFen.BrivoVia.Data.LastPaymentData>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private static global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] LastPaymentDataPropInit(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            var properties = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[1];
+
+            var info0 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.LastPaymentData),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.LastPaymentData)obj).CustomerEmail,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.LastPaymentData)obj).CustomerEmail = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "CustomerEmail",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.LastPaymentData).GetProperty("CustomerEmail", InstanceMemberBindingFlags, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<string>(options, info0);
+
+            return properties;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void LastPaymentDataSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.LastPaymentData? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartObject();
+
+            writer.WriteString(PropName_CustomerEmail, ((global::QuareFen.BrivoVia.Data.LastPaymentData)value).CustomerEmail);
+
+            writer.WriteEndObject();
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.License> License
+        #nullable enable annotations
+        {
+            get => _License ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.License>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.License));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.License> Create_License(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.License>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.License> jsonTypeInfo))
+            {
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateValueInfo<global::QuareFen.BrivoVia.Data.License>(options, global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.GetEnumConverter<global::QuareFen.BrivoVia.Data.License>(options));
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.LoginType> LoginType
+        #nullable enable annotations
+        {
+            get => _LoginType ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.LoginType>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.LoginType));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.LoginType> Create_LoginType(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.LoginType>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.LoginType> jsonTypeInfo))
+            {
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateValueInfo<global::QuareFen.BrivoVia.Data.LoginType>(options, global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.GetEnumConverter<global::QuareFen.BrivoVia.Data.LoginType>(options));
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_AccountId = global::System.Text.Json.JsonEncodedText.Encode("AccountId");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_License = global::System.Text.Json.JsonEncodedText.Encode("License");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Alias = global::System.Text.Json.JsonEncodedText.Encode("Alias");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Status = global::System.Text.Json.JsonEncodedText.Encode("Status");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Features = global::System.Text.Json.JsonEncodedText.Encode("Features");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_LastPing = global::System.Text.Json.JsonEncodedText.Encode("LastPing");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_LastCheckForFeatures = global::System.Text.Json.JsonEncodedText.Encode("LastCheckForFeatures");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_LastRefreshToken = global::System.Text.Json.JsonEncodedText.Encode("LastRefreshToken");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_MaxAccounts = global::System.Text.Json.JsonEncodedText.Encode("MaxAccounts");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_UserData = global::System.Text.Json.JsonEncodedText.Encode("UserData");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Purchase = global::System.Text.Json.JsonEncodedText.Encode("Purchase");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Subscriptions = global::System.Text.Json.JsonEncodedText.Encode("Subscriptions");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ChannelProduct = global::System.Text.Json.JsonEncodedText.Encode("ChannelProduct");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ActivationKeyPurchase = global::System.Text.Json.JsonEncodedText.Encode("ActivationKeyPurchase");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_DeviceInfo = global::System.Text.Json.JsonEncodedText.Encode("DeviceInfo");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_FirebaseToken = global::System.Text.Json.JsonEncodedText.Encode("FirebaseToken");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_LastActiveEvent = global::System.Text.Json.JsonEncodedText.Encode("LastActiveEvent");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_RateProductUrl = global::System.Text.Json.JsonEncodedText.Encode("RateProductUrl");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Channel = global::System.Text.Json.JsonEncodedText.Encode("Channel");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_OS = global::System.Text.Json.JsonEncodedText.Encode("OS");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Form = global::System.Text.Json.JsonEncodedText.Encode("Form");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_AppVersion = global::System.Text.Json.JsonEncodedText.Encode("AppVersion");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_WindowsVersion = global::System.Text.Json.JsonEncodedText.Encode("WindowsVersion");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_WindowsName = global::System.Text.Json.JsonEncodedText.Encode("WindowsName");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Manufacturer = global::System.Text.Json.JsonEncodedText.Encode("Manufacturer");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Model = global::System.Text.Json.JsonEncodedText.Encode("Model");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_UserName = global::System.Text.Json.JsonEncodedText.Encode("UserName");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_BuildNumber = global::System.Text.Json.JsonEncodedText.Encode("BuildNumber");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_MachineName = global::System.Text.Json.JsonEncodedText.Encode("MachineName");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ClientId = global::System.Text.Json.JsonEncodedText.Encode("ClientId");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_AnalyticsProperty = global::System.Text.Json.JsonEncodedText.Encode("AnalyticsProperty");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_InstallationId = global::System.Text.Json.JsonEncodedText.Encode("InstallationId");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_InstallationSource = global::System.Text.Json.JsonEncodedText.Encode("InstallationSource");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Timezone = global::System.Text.Json.JsonEncodedText.Encode("Timezone");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Dpi = global::System.Text.Json.JsonEncodedText.Encode("Dpi");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ScreenWidth = global::System.Text.Json.JsonEncodedText.Encode("ScreenWidth");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ScreenHeight = global::System.Text.Json.JsonEncodedText.Encode("ScreenHeight");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Is64BitOS = global::System.Text.Json.JsonEncodedText.Encode("Is64BitOS");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ExpirationTime = global::System.Text.Json.JsonEncodedText.Encode("ExpirationTime");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_NumAccounts = global::System.Text.Json.JsonEncodedText.Encode("NumAccounts");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_HasVariableAccounts = global::System.Text.Json.JsonEncodedText.Encode("HasVariableAccounts");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_WasInTrialPeriod = global::System.Text.Json.JsonEncodedText.Encode("WasInTrialPeriod");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Origin = global::System.Text.Json.JsonEncodedText.Encode("Origin");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ExpiredBenefits = global::System.Text.Json.JsonEncodedText.Encode("ExpiredBenefits");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_UserBenefitsAfterExpiration = global::System.Text.Json.JsonEncodedText.Encode("UserBenefitsAfterExpiration");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_InTrialPeriod = global::System.Text.Json.JsonEncodedText.Encode("InTrialPeriod");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_EnableAutoRenewEligible = global::System.Text.Json.JsonEncodedText.Encode("EnableAutoRenewEligible");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Id = global::System.Text.Json.JsonEncodedText.Encode("Id");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_CustomerEmail = global::System.Text.Json.JsonEncodedText.Encode("CustomerEmail");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Available = global::System.Text.Json.JsonEncodedText.Encode("Available");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Expires = global::System.Text.Json.JsonEncodedText.Encode("Expires");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_StorageTitle = global::System.Text.Json.JsonEncodedText.Encode("StorageTitle");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_PlanName = global::System.Text.Json.JsonEncodedText.Encode("PlanName");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_StorageSize = global::System.Text.Json.JsonEncodedText.Encode("StorageSize");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_StorageTier = global::System.Text.Json.JsonEncodedText.Encode("StorageTier");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_BinPurgePeriod = global::System.Text.Json.JsonEncodedText.Encode("BinPurgePeriod");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ExpiringSubscriptions = global::System.Text.Json.JsonEncodedText.Encode("ExpiringSubscriptions");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ExpiredSubscriptions = global::System.Text.Json.JsonEncodedText.Encode("ExpiredSubscriptions");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_UploadFileSizeLimit = global::System.Text.Json.JsonEncodedText.Encode("UploadFileSizeLimit");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_DefaultValidity = global::System.Text.Json.JsonEncodedText.Encode("DefaultValidity");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_SubscriptionsWithFullSlots = global::System.Text.Json.JsonEncodedText.Encode("SubscriptionsWithFullSlots");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_MasterId = global::System.Text.Json.JsonEncodedText.Encode("MasterId");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_CurrentUserRole = global::System.Text.Json.JsonEncodedText.Encode("CurrentUserRole");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ValidFrom = global::System.Text.Json.JsonEncodedText.Encode("ValidFrom");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ValidTo = global::System.Text.Json.JsonEncodedText.Encode("ValidTo");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_OriginId = global::System.Text.Json.JsonEncodedText.Encode("OriginId");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_OriginName = global::System.Text.Json.JsonEncodedText.Encode("OriginName");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_InTrial = global::System.Text.Json.JsonEncodedText.Encode("InTrial");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_LastPaymentPayload = global::System.Text.Json.JsonEncodedText.Encode("LastPaymentPayload");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Email = global::System.Text.Json.JsonEncodedText.Encode("Email");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Token = global::System.Text.Json.JsonEncodedText.Encode("Token");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_TokenExpires = global::System.Text.Json.JsonEncodedText.Encode("TokenExpires");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_LoginType = global::System.Text.Json.JsonEncodedText.Encode("LoginType");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_IsSingleSign = global::System.Text.Json.JsonEncodedText.Encode("IsSingleSign");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_AssociationHappendOnCurrentLogin = global::System.Text.Json.JsonEncodedText.Encode("AssociationHappendOnCurrentLogin");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_ProfilePictureUrl = global::System.Text.Json.JsonEncodedText.Encode("ProfilePictureUrl");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_CustomProfile = global::System.Text.Json.JsonEncodedText.Encode("CustomProfile");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_CurrentAlias = global::System.Text.Json.JsonEncodedText.Encode("CurrentAlias");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_PhoneNumber = global::System.Text.Json.JsonEncodedText.Encode("PhoneNumber");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_IsGDPRCompliant = global::System.Text.Json.JsonEncodedText.Encode("IsGDPRCompliant");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Verified = global::System.Text.Json.JsonEncodedText.Encode("Verified");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_Aliases = global::System.Text.Json.JsonEncodedText.Encode("Aliases");
+        private static readonly global::System.Text.Json.JsonEncodedText PropName_HasPassword = global::System.Text.Json.JsonEncodedText.Encode("HasPassword");
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.PurchaseInfo2> PurchaseInfo2
+        #nullable enable annotations
+        {
+            get => _PurchaseInfo2 ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.PurchaseInfo2>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.PurchaseInfo2> Create_PurchaseInfo2(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.PurchaseInfo2>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.PurchaseInfo2> jsonTypeInfo))
+            {
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::QuareFen.BrivoVia.Data.PurchaseInfo2>
+                {
+                    ObjectCreator = () => new global::QuareFen.BrivoVia.Data.PurchaseInfo2(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = _ => PurchaseInfo2PropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    ConstructorAttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetConstructor(InstanceMemberBindingFlags, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    SerializeHandler = PurchaseInfo2SerializeHandler,
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::QuareFen.BrivoVia.Data.PurchaseInfo2>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private static global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] PurchaseInfo2PropInit(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            var properties = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[14];
+
+            var info0 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::System.Collections.Generic.Dictionary<string, string>>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).Features,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).Features = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Features",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("Features", InstanceMemberBindingFlags, null, typeof(global::System.Collections.Generic.Dictionary<string, string>), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::System.Collections.Generic.Dictionary<string, string>>(options, info0);
+
+            var info1 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::System.Collections.Generic.Dictionary<string, string>>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).Available,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).Available = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Available",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("Available", InstanceMemberBindingFlags, null, typeof(global::System.Collections.Generic.Dictionary<string, string>), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[1] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::System.Collections.Generic.Dictionary<string, string>>(options, info1);
+
+            var info2 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.PurchaseInfoStatus>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).Status,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).Status = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Status",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("Status", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.PurchaseInfoStatus), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[2] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.PurchaseInfoStatus>(options, info2);
+
+            var info3 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::System.DateTime>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).Expires,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).Expires = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "Expires",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("Expires", InstanceMemberBindingFlags, null, typeof(global::System.DateTime), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[3] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::System.DateTime>(options, info3);
+
+            var info4 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).StorageTitle,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).StorageTitle = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "StorageTitle",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("StorageTitle", InstanceMemberBindingFlags, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[4] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<string>(options, info4);
+
+            var info5 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).PlanName,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).PlanName = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "PlanName",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("PlanName", InstanceMemberBindingFlags, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[5] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<string>(options, info5);
+
+            var info6 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<long>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).StorageSize,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).StorageSize = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "StorageSize",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("StorageSize", InstanceMemberBindingFlags, null, typeof(long), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[6] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<long>(options, info6);
+
+            var info7 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<int>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).StorageTier,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).StorageTier = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "StorageTier",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("StorageTier", InstanceMemberBindingFlags, null, typeof(int), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[7] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<int>(options, info7);
+
+            var info8 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<long>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).BinPurgePeriod,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).BinPurgePeriod = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "BinPurgePeriod",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("BinPurgePeriod", InstanceMemberBindingFlags, null, typeof(long), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[8] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<long>(options, info8);
+
+            var info9 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).ExpiringSubscriptions,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).ExpiringSubscriptions = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "ExpiringSubscriptions",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("ExpiringSubscriptions", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[9] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.ExpiringSubscriptionData[]>(options, info9);
+
+            var info10 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).ExpiredSubscriptions,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).ExpiredSubscriptions = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "ExpiredSubscriptions",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("ExpiredSubscriptions", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[10] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.ExpiredSubscriptionData[]>(options, info10);
+
+            var info11 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<long>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).UploadFileSizeLimit,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).UploadFileSizeLimit = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "UploadFileSizeLimit",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("UploadFileSizeLimit", InstanceMemberBindingFlags, null, typeof(long), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[11] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<long>(options, info11);
+
+            var info12 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<uint>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).DefaultValidity,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).DefaultValidity = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "DefaultValidity",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("DefaultValidity", InstanceMemberBindingFlags, null, typeof(uint), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[12] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<uint>(options, info12);
+
+            var info13 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2),
+                Converter = null,
+                Getter = static obj => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).SubscriptionsWithFullSlots,
+                Setter = static (obj, value) => ((global::QuareFen.BrivoVia.Data.PurchaseInfo2)obj).SubscriptionsWithFullSlots = value!,
+                IgnoreCondition = null,
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = null,
+                PropertyName = "SubscriptionsWithFullSlots",
+                JsonPropertyName = null,
+                AttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.PurchaseInfo2).GetProperty("SubscriptionsWithFullSlots", InstanceMemberBindingFlags, null, typeof(global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]), global::System.Array.Empty<global::System.Type>(), null),
+            };
+            
+            properties[13] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::QuareFen.BrivoVia.Data.FullSlotsSubscriptionData[]>(options, info13);
+
+            return properties;
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.SubscriptionData[]> Create_SubscriptionDataArray(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.SubscriptionData[]>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.SubscriptionData[]> jsonTypeInfo))
+            {
+                var info = new global::System.Text.Json.Serialization.Metadata.JsonCollectionInfoValues<global::QuareFen.BrivoVia.Data.SubscriptionData[]>
+                {
+                    ObjectCreator = null,
+                    SerializeHandler = SubscriptionDataArraySerializeHandler
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateArrayInfo<global::QuareFen.BrivoVia.Data.SubscriptionData>(options, info);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        // Intentionally not a static method because we create a delegate to it. Invoking delegates to instance
+        // methods is almost as fast as virtual calls. Static methods need to go through a shuffle thunk.
+        private void SubscriptionDataArraySerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::QuareFen.BrivoVia.Data.SubscriptionData[]? value)
+        {
+            if (value is null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            
+            writer.WriteStartArray();
+
+            for (int i = 0; i < value.Length; i++)
+            {
+                SubscriptionDataSerializeHandler(writer, value[i]);
+            }
+
+            writer.WriteEndArray();
+        }
+        
+        /// <summary>
+        /// Defines the source generated JSON serialization contract metadata for a given type.
+        /// </summary>
+        #nullable disable annotations // Marking the property type as nullable-oblivious.
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.UserInfoData2> UserInfoData2
+        #nullable enable annotations
+        {
+            get => _UserInfoData2 ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.UserInfoData2>)Options.GetTypeInfo(typeof(global::QuareFen.BrivoVia.Data.UserInfoData2));
+        }
+        
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.UserInfoData2> Create_UserInfoData2(global::System.Text.Json.JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::QuareFen.BrivoVia.Data.UserInfoData2>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::QuareFen.BrivoVia.Data.UserInfoData2> jsonTypeInfo))
+            {
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::QuareFen.BrivoVia.Data.UserInfoData2>
+                {
+                    ObjectCreator = () => new global::QuareFen.BrivoVia.Data.UserInfoData2(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = _ => UserInfoData2PropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    ConstructorAttributeProviderFactory = static () => typeof(global::QuareFen.BrivoVia.Data.UserInfoData2).GetConstructor(InstanceMemberBindingFlags, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    SerializeHandler = UserInfoData2SerializeHandler,
+                };
+                
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::QuareFen.BrivoVia.Data.UserInfoData2>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
+            }
+        
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+        private readonly static global::System.Text.Json.JsonSerializerOptions s_defaultOptions = new();
+        
+        /// <summary>
+        /// The default <see cref="global::System.Text.Json.Serialization.JsonSerializerContext"/> associated with a default <see cref="global::System.Text.Json.JsonSerializerOptions"/> instance.
+        /// </summary>
+        public static global::QuareFen.BrivoVia.Serialization.JsonSourceGenerationContext Default { get; } = new global::QuareFen.BrivoVia.Serialization.JsonSourceGenerationContext(new global::System.Text.Json.JsonSerializerOptions(s_defaultOptions));
     }
 }

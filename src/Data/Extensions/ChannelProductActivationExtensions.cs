@@ -1,4 +1,4 @@
-using OfficeSuite.BrivoVia.Data;
+using OfficeSuite.MSConnect.Data;
 
 namespace QuareFen.BrivoVia.Data.Extensions
 {

@@ -12,7 +12,7 @@ namespace QuareFen.BrivoVia.Data.Extensions
             return new AliasInfo
             {
                 Alias = profileAlias.Alias,
-                Status = profileAlias.Status
+                Status = (AliasStatusType)profileAlias.Status
             };
         }
     }

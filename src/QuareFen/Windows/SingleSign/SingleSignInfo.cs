@@ -1,6 +1,6 @@
 using System;
 using System.Text.Json.Serialization;
-using OfficeSuite.BrivoVia.Data;
+using OfficeSuite.MSConnect.Data;
 
 namespace QuareFen.Windows.SingleSign
 {

@@ -1,9 +1,0 @@
-using System.Text.Json.Serialization;
-
-namespace QuareFen.BrivoVia.Serialization
-{
-    [JsonSerializable(typeof(Data.MSConnectCachedData2), GenerationMode = JsonSourceGenerationMode.Default)]
-    public partial class JsonSourceGenerationContext : JsonSerializerContext
-    {
-    }
-}
