@@ -28,6 +28,7 @@ public sealed class TestHost : ILogger, ITelemetry, IDispatcher, IActivationKeyP
     public readonly AccountServer Server = new();
     public string ActivationKey;
     public PurchaseInfoModel Purchase;
+    public PurchaseInfoModel KeyPurchase;
     public DeviceInfo2 DeviceInfo = new() { OS = "linux", MachineName = "test" };
     public readonly List<string> SingleSignCalls = new();
     public int DeviceIdsCreated;
@@ -56,7 +57,7 @@ public sealed class TestHost : ILogger, ITelemetry, IDispatcher, IActivationKeyP
 
     public bool IsPremium => Purchase?.Status is PurchaseInfoStatus.active or PurchaseInfoStatus.ActiveForever or PurchaseInfoStatus.ActiveNonExpiring;
 
-    public void Update(PurchaseInfoModel purchase, PurchaseInfoModel activationKeyPurchase, bool isSignedIn, SubscriptionData[] subscriptions, bool updateSettings) => Purchase = purchase;
+    public void Update(PurchaseInfoModel purchase, PurchaseInfoModel activationKeyPurchase, bool isSignedIn, SubscriptionData[] subscriptions, bool updateSettings) => (Purchase, KeyPurchase) = (purchase, activationKeyPurchase);
 
     public bool TryGetActivationKey(out string key) => (key = ActivationKey) != null;
 
