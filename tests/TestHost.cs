@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
@@ -33,6 +34,7 @@ public sealed class TestHost : ILogger, ITelemetry, IDispatcher, IActivationKeyP
     public readonly List<string> SingleSignCalls = new();
     public int DeviceIdsCreated;
     public bool NewInstallation = true;
+    public readonly ConcurrentQueue<string> Debug = new();
 
     public TestHost()
     {
@@ -79,7 +81,7 @@ public sealed class TestHost : ILogger, ITelemetry, IDispatcher, IActivationKeyP
 
     public bool IsNewInstallation() => NewInstallation;
 
-    public void LogDebug(string message) { }
+    public void LogDebug(string message) => Debug.Enqueue(message);
     public void LogInfo(string message) { }
     public void LogInfo(string message, Exception exception) { }
     public void LogError(string message) { }
