@@ -121,11 +121,12 @@ namespace OfficeSuite.Settings
 
         public T Load<T>(ISettingsFactory<T> factory) => Load(factory, DataLoadingMode.Default);
 
-        public T Load<T>(ISettingsFactory<T> factory, DataLoadingMode dataLoadingMode)
+        public T Load<T>(ISettingsFactory<T> factory, DataLoadingMode dataLoadingMode) => Load(factory, ReadFile());
+
+        private static T Load<T>(ISettingsFactory<T> factory, JsonObject file)
         {
             T settings = factory.CreateSettings();
             var target = (QuareFen.LocalStorage.Settings)(object)settings;
-            JsonObject file = ReadFile();
             foreach (Key key in target.Keys)
             {
                 if (file[key.Category] is JsonObject category && category[key.Name] is JsonNode value)
@@ -176,9 +177,9 @@ namespace OfficeSuite.Settings
 
                 try
                 {
-                    T settings = action == null ? given : Load(factory);
-                    action?.Invoke(settings);
                     JsonObject file = ReadFile();
+                    T settings = action == null ? given : Load(factory, file);
+                    action?.Invoke(settings);
                     foreach (Key key in ((QuareFen.LocalStorage.Settings)(object)settings).Keys)
                     {
                         if (!((QuareFen.LocalStorage.Settings)(object)settings).Values.TryGetValue(key.Name, out JsonNode value))

@@ -47,14 +47,6 @@ public sealed class TestHost : ILogger, ITelemetry, IDispatcher, IActivationKeyP
             new MSConnectServiceConfig(refreshTokenMinutes, new[] { "storage" }), this);
     }
 
-    public async Task<BrivoViaService> SignedInService()
-    {
-        BrivoViaService service = CreateService();
-        await service.InitAsync("en_US");
-        await service.LogInWithExchangeCode(Server.IssueExchangeCode(Account), Account);
-        return service;
-    }
-
     public static FeaturesResult Paid(string status = "active", long? expires = 4102444800) => new() { Status = status, Expires = expires, BinPurgePeriod = 30, UploadFileSizeLimit = 1000 };
 
     public bool IsPremium => Purchase?.Status is PurchaseInfoStatus.active or PurchaseInfoStatus.ActiveForever or PurchaseInfoStatus.ActiveNonExpiring;
