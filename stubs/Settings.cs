@@ -1,6 +1,7 @@
 // Stand-in for the suite's settings store (QuareFen.LocalStorage, QuareFen.Configuration
 // .LocalStorageSettings, OfficeSuite.Settings): a small working store that keeps values by category
-// and key in one JSON file, which several repository objects and processes can open.
+// and key in one JSON file, which several repository objects and processes can open, and tells
+// subscribers of the changes that any of them stores.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -98,25 +99,25 @@ namespace OfficeSuite.Settings
 
     /// <summary>
     /// A repository over one settings file. Writes go through a temporary file under a named mutex
-    /// of that file; a write that changes values tells the subscribers of the other repository
-    /// objects on the same file which keys of the category changed.
+    /// of that file. A repository object with subscribers polls the file; when the values of a
+    /// subscribed category differ from those it last saw, whichever process stored them, it tells
+    /// that category's subscribers which keys changed. Its own writes count as seen.
     /// </summary>
     public sealed class SharedSettingsRepository : ISharedSettingsRepository
     {
-        private static readonly List<SharedSettingsRepository> Open = new();
+        private static readonly TimeSpan PollPeriod = TimeSpan.FromMilliseconds(200);
 
         private readonly string path;
         private readonly string mutexName;
+        private readonly object gate = new();
+        private readonly Dictionary<string, JsonObject> seen = new();
         private readonly List<(string Category, Action<IEnumerable<string>> Action, SynchronizationContext Context)> subscribers = new();
+        private Timer poll;
 
         public SharedSettingsRepository(string path)
         {
             this.path = Path.GetFullPath(path);
             mutexName = "settings." + Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(this.path)))[..32];
-            lock (Open)
-            {
-                Open.Add(this);
-            }
         }
 
         public T Load<T>(ISettingsFactory<T> factory) => Load(factory, DataLoadingMode.Default);
@@ -148,24 +149,72 @@ namespace OfficeSuite.Settings
         public IDisposable SubscribeForValueChanges(string category, Action<IEnumerable<string>> action, SynchronizationContext observeOnSynchronizationContext)
         {
             var subscriber = (category, action, observeOnSynchronizationContext);
-            lock (subscribers)
+            lock (gate)
             {
+                if (!seen.ContainsKey(category))
+                {
+                    seen[category] = ReadFile()[category]?.DeepClone() as JsonObject ?? new JsonObject();
+                }
                 subscribers.Add(subscriber);
+                poll ??= new Timer(_ => Poll(), null, PollPeriod, PollPeriod);
             }
             return new Subscription(() =>
             {
-                lock (subscribers)
+                lock (gate)
                 {
                     subscribers.Remove(subscriber);
                 }
             });
         }
 
-        private void LoadAndStoreAtomic<T>(Action<T> action, ISettingsFactory<T> factory, T given)
+        private void Poll()
+        {
+            if (!Monitor.TryEnter(gate))
+            {
+                return;
+            }
+            List<(string Category, string Key)> changed;
+            try
+            {
+                changed = See(ReadFile());
+            }
+            catch (IOException)
+            {
+                return;
+            }
+            finally
+            {
+                Monitor.Exit(gate);
+            }
+            Notify(changed);
+        }
+
+        // Called under the gate: the keys of subscribed categories whose values in the file differ
+        // from the ones last seen, which become the seen ones.
+        private List<(string Category, string Key)> See(JsonObject file)
         {
             var changed = new List<(string Category, string Key)>();
-            using (var mutex = new Mutex(false, mutexName))
+            foreach ((string name, JsonObject last) in seen.ToList())
             {
+                var current = file[name] as JsonObject ?? new JsonObject();
+                foreach (string key in last.Select(p => p.Key).Union(current.Select(p => p.Key)))
+                {
+                    if (!JsonNode.DeepEquals(last[key], current[key]))
+                    {
+                        changed.Add((name, key));
+                    }
+                }
+                seen[name] = (JsonObject)current.DeepClone();
+            }
+            return changed;
+        }
+
+        private void LoadAndStoreAtomic<T>(Action<T> action, ISettingsFactory<T> factory, T given)
+        {
+            List<(string Category, string Key)> changedByOthers;
+            lock (gate)
+            {
+                using var mutex = new Mutex(false, mutexName);
                 try
                 {
                     mutex.WaitOne();
@@ -178,8 +227,10 @@ namespace OfficeSuite.Settings
                 try
                 {
                     JsonObject file = ReadFile();
+                    changedByOthers = See(file);
                     T settings = action == null ? given : Load(factory, file);
                     action?.Invoke(settings);
+                    bool changed = false;
                     foreach (Key key in ((QuareFen.LocalStorage.Settings)(object)settings).Keys)
                     {
                         if (!((QuareFen.LocalStorage.Settings)(object)settings).Values.TryGetValue(key.Name, out JsonNode value))
@@ -193,15 +244,16 @@ namespace OfficeSuite.Settings
                         if (!JsonNode.DeepEquals(category[key.Name], value))
                         {
                             category[key.Name] = value?.DeepClone();
-                            changed.Add((key.Category, key.Name));
+                            changed = true;
                         }
                     }
-                    if (changed.Count > 0)
+                    if (changed)
                     {
                         Directory.CreateDirectory(Path.GetDirectoryName(path));
                         string temporary = path + "." + Guid.NewGuid().ToString("N");
                         File.WriteAllText(temporary, file.ToJsonString());
                         File.Move(temporary, path, overwrite: true);
+                        See(file);
                     }
                 }
                 finally
@@ -210,36 +262,28 @@ namespace OfficeSuite.Settings
                 }
             }
 
-            Notify(changed);
+            Notify(changedByOthers);
         }
 
         private void Notify(List<(string Category, string Key)> changed)
         {
-            List<SharedSettingsRepository> others;
-            lock (Open)
-            {
-                others = Open.Where(r => r != this && r.path == path).ToList();
-            }
             foreach (var group in changed.GroupBy(c => c.Category))
             {
                 List<string> keys = group.Select(c => c.Key).ToList();
-                foreach (SharedSettingsRepository other in others)
+                List<(string Category, Action<IEnumerable<string>> Action, SynchronizationContext Context)> listeners;
+                lock (gate)
                 {
-                    List<(string Category, Action<IEnumerable<string>> Action, SynchronizationContext Context)> listeners;
-                    lock (other.subscribers)
+                    listeners = subscribers.Where(s => s.Category == group.Key).ToList();
+                }
+                foreach (var listener in listeners)
+                {
+                    if (listener.Context != null)
                     {
-                        listeners = other.subscribers.Where(s => s.Category == group.Key).ToList();
+                        listener.Context.Post(_ => listener.Action(keys), null);
                     }
-                    foreach (var listener in listeners)
+                    else
                     {
-                        if (listener.Context != null)
-                        {
-                            listener.Context.Post(_ => listener.Action(keys), null);
-                        }
-                        else
-                        {
-                            listener.Action(keys);
-                        }
+                        listener.Action(keys);
                     }
                 }
             }

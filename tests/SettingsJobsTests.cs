@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using OfficeSuite.MSConnect.Data;
@@ -62,10 +63,17 @@ public class SettingsJobsTests
         storing.LoadCachedAccount("en_US");
         following.LoadCachedAccount("en_US");
         var events = new List<string>();
+        var signedIn = new TaskCompletionSource();
         following.UserInfoChanged += (_, args) => events.Add("changed " + args.NewUser.Account);
-        following.SignedIn += (_, args) => events.Add("signed in " + args.NewUser.Account);
+        following.SignedIn += (_, args) =>
+        {
+            events.Add("signed in " + args.NewUser.Account);
+            signedIn.TrySetResult();
+        };
 
+        // The follower learns of the login through the file, as another process would.
         await storing.HandleLoginData(Login("a1", "t1"), Features("nonexistent"), LoginKind.email, false, false, null);
+        await signedIn.Task.WaitAsync(TimeSpan.FromSeconds(5));
 
         Assert.Equal(new[] { "changed a1", "signed in a1" }, events);
         Assert.Equal("t1", following.User.Token);
