@@ -156,7 +156,15 @@ namespace OfficeSuite.Settings
                     seen[category] = ReadFile()[category]?.DeepClone() as JsonObject ?? new JsonObject();
                 }
                 subscribers.Add(subscriber);
-                poll ??= new Timer(_ => Poll(), null, PollPeriod, PollPeriod);
+                // The timer holds this object weakly, so an object nobody uses any more is collected
+                // and its timer with it.
+                poll ??= new Timer(static state =>
+                {
+                    if (((WeakReference<SharedSettingsRepository>)state).TryGetTarget(out SharedSettingsRepository repository))
+                    {
+                        repository.Poll();
+                    }
+                }, new WeakReference<SharedSettingsRepository>(this), PollPeriod, PollPeriod);
             }
             return new Subscription(() =>
             {
