@@ -208,13 +208,12 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
     private Task RefreshFromServerOnce()
     {
         Task observed;
-        // Only one server refresh task is ever created for the lifetime of the service; later
-        // calls, including InitAsync, get the same task, so a second refresh is never started
-        // here.
+        // Calls made while a server refresh is running, including InitAsync, get the same task;
+        // once it has finished or failed, the next call starts a new refresh.
         lock (refreshLock)
         {
             Task existing = refreshFromServer;
-            if (existing == null)
+            if (existing == null || existing.IsCompleted)
             {
                 refreshFromServer = observed = RefreshFromServerCoreAsync();
                 existing = observed;
@@ -787,13 +786,19 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
     private async Task WaitLastAsyncTaskAsync()
     {
         Task task = lastAsyncTask;
-        if (task != null)
+        try
         {
-            await task;
+            if (task != null)
+            {
+                await task;
+            }
         }
-        // Cleared after waiting so a finished task is not awaited again; a failing last task
-        // throws here and the new operation does not run.
-        lastAsyncTask = null;
+        finally
+        {
+            // Cleared after waiting so a finished task is not awaited again; a failing last task
+            // throws here once and the new operation does not run.
+            lastAsyncTask = null;
+        }
     }
 
     /// <summary>

@@ -63,8 +63,31 @@ public class BrivoViaServiceTests
         Assert.Equal(new[] { null, TestHost.Account }, host.Server.ActiveEvents.ConvertAll(e => e["account_id"]));
 
         host.DeviceInfo = new DeviceInfo2 { OS = "linux", MachineName = "renamed" };
-        await host.CreateService().InitAsync("en_US");
+        BrivoViaService fourth = host.CreateService();
+        await fourth.InitAsync("en_US");
         Assert.Equal("renamed", host.Server.DeviceInfos[1].ComputerName);
+
+        // A later refresh on the same service runs again and sends what changed since.
+        host.DeviceInfo = new DeviceInfo2 { OS = "linux", MachineName = "again" };
+        await fourth.RefreshFromServerAsync();
+        Assert.Equal("again", host.Server.DeviceInfos[2].ComputerName);
+    }
+
+    [Fact]
+    public async Task FailedStartUpFailsOnlyTheNextOperation()
+    {
+        host.DeviceInfo = null;
+        BrivoViaService service = host.CreateService();
+        await Assert.ThrowsAsync<NullReferenceException>(() => service.InitAsync("en_US"));
+        string code = host.Server.IssueExchangeCode(TestHost.Account);
+        await Assert.ThrowsAsync<NullReferenceException>(() => service.LogInWithExchangeCode(code, TestHost.Account));
+
+        await service.LogInWithExchangeCode(code, TestHost.Account);
+        host.DeviceInfo = new DeviceInfo2 { OS = "linux", MachineName = "test" };
+        await service.RefreshFromServerAsync();
+
+        Assert.True(service.User.IsLogged);
+        Assert.Equal("test", Assert.Single(host.Server.DeviceInfos).ComputerName);
     }
 
     [Fact]
