@@ -34,7 +34,7 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
     private readonly TimeSpan refreshTokenTimeSpan;
     private readonly IBrivoViaAPI api;
     private readonly IMSEventApi eventApi;
-    private readonly IPremiumService applicationMode;
+    private readonly IPremiumService premiumService;
     private readonly System.Timers.Timer refreshDataTimer;
     private readonly IDispatcher mainDispatcher;
     private readonly IActivationKeyProvider activationKeyProvider;
@@ -111,7 +111,7 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
         user = User.Empty;
         api = brivoViaAPI ?? throw new NullReferenceException(nameof(brivoViaAPI));
         eventApi = msEventApi ?? throw new NullReferenceException(nameof(msEventApi));
-        applicationMode = premiumService ?? throw new NullReferenceException(nameof(premiumService));
+        this.premiumService = premiumService ?? throw new NullReferenceException(nameof(premiumService));
         mainDispatcher = dispatcher ?? throw new NullReferenceException(nameof(dispatcher));
         this.activationKeyProvider = activationKeyProvider ?? throw new NullReferenceException(nameof(activationKeyProvider));
         officeSuiteSettingsRepository = sharedSettingsRepository ?? throw new NullReferenceException(nameof(sharedSettingsRepository));
@@ -207,20 +207,16 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
 
     private Task RefreshFromServerOnce()
     {
-        Task observed;
         // Calls made while a server refresh is running, including InitAsync, get the same task;
         // once it has finished or failed, the next call starts a new refresh.
         lock (refreshLock)
         {
-            Task existing = refreshFromServer;
-            if (existing == null || existing.IsCompleted)
+            if (refreshFromServer == null || refreshFromServer.IsCompleted)
             {
-                refreshFromServer = observed = RefreshFromServerCoreAsync();
-                existing = observed;
+                refreshFromServer = RefreshFromServerCoreAsync();
             }
-            observed = existing;
+            return refreshFromServer;
         }
-        return observed;
     }
 
     private async Task InitCoreAsync(string language)
@@ -305,7 +301,7 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
 
     private License GetLicense()
     {
-        if (applicationMode.IsPremium)
+        if (premiumService.IsPremium)
         {
             return License.Premium;
         }
@@ -511,7 +507,7 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
                         data.UserData.IsGDPRCompliant = true;
                         return true;
                     });
-            };
+            }
         });
     }
 
@@ -620,8 +616,8 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
     {
         // HasEmail false clears the stored email; null HasEmail keeps the profile value, even if
         // it is null.
-        data.UserData.Email = loginData.Profile.HasEmail != null && !loginData.Profile.HasEmail.Value ? ( string? )null : ( string? )loginData.Profile.Email;
-        data.UserData.PhoneNumber = loginData.Profile.HasPhoneNumber != null && !loginData.Profile.HasPhoneNumber.Value ? ( string? )null : ( string? )loginData.Profile.PhoneNumber;
+        data.UserData.Email = loginData.Profile.HasEmail != null && !loginData.Profile.HasEmail.Value ? null : loginData.Profile.Email;
+        data.UserData.PhoneNumber = loginData.Profile.HasPhoneNumber != null && !loginData.Profile.HasPhoneNumber.Value ? null : loginData.Profile.PhoneNumber;
         data.UserData.UserName = loginData.Profile.Name;
         data.UserData.ProfilePictureUrl = loginData.Profile.ProfilePic;
         data.UserData.CustomProfile = loginData.Profile.CustomProfile;
@@ -710,17 +706,14 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
             return;
         }
 
-        DateTime lastRefresh = DateTime.MinValue;
         bool refresh = false;
 
         await UpdateData(
             (data) =>
             {
-                lastRefresh = data.LastRefreshToken;
-
                 // A missing AccountId forces a refresh regardless of age, filled from the email
                 // first.
-                if (System.DateTime.Now - lastRefresh > refreshTokenTimeSpan || string.IsNullOrEmpty(data.UserData.AccountId))
+                if (System.DateTime.Now - data.LastRefreshToken > refreshTokenTimeSpan || string.IsNullOrEmpty(data.UserData.AccountId))
                 {
                     if (string.IsNullOrEmpty(data.UserData.AccountId))
                     {
@@ -870,15 +863,14 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
         var purchase = cachedData.Purchase.ToPurchaseInfoModel();
         var activationKeyPurchase = cachedData.ActivationKeyPurchase.ToPurchaseInfoModel();
 
-        applicationMode.Update(purchase, activationKeyPurchase, isSignedIn, cachedData.Subscriptions, updateSettings);
+        premiumService.Update(purchase, activationKeyPurchase, isSignedIn, cachedData.Subscriptions, updateSettings);
 
         if (!newData.UserData.Equals(oldData?.UserData))
         {
             User oldUser = null;
             if (oldData != null && oldData.UserData != null)
             {
-                UserInfoData2 oldUserData = oldData.UserData;
-                oldUser = LoadUserData(oldUserData);
+                oldUser = LoadUserData(oldData.UserData);
             }
             else
             {
@@ -988,10 +980,9 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
     {
         try
         {
-            DateTime lastCheck = DateTime.MinValue;
             bool check = false;
 
-            if (applicationMode.IsPremium)
+            if (premiumService.IsPremium)
             {
                 // Expired premium forces a check now, skipping the once-per-day limit below.
                 if (cachedData.Purchase.IsExpired() || cachedData.ActivationKeyPurchase.IsExpired())
@@ -1005,9 +996,7 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
                 await UpdateData(
                     (data) =>
                     {
-                        lastCheck = data.LastCheckForFeatures;
-
-                        if (DateTime.Now - lastCheck > CheckForFeatureTimeSpan)
+                        if (DateTime.Now - data.LastCheckForFeatures > CheckForFeatureTimeSpan)
                         {
                             data.LastCheckForFeatures = DateTime.Now;
                             check = true;
@@ -1046,7 +1035,7 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
 
     private async Task CheckCachedFeturesExpired()
     {
-        if (applicationMode.IsPremium)
+        if (premiumService.IsPremium)
         {
             if (cachedData.Purchase.IsExpired())
             {
@@ -1073,8 +1062,7 @@ public sealed class BrivoViaService : IMSConnectService, IUserProvider
 
     private async Task UpdateDeviceInfo()
     {
-        var loaded = await deviceInfoLoader.LoadAsync();
-        var newInfo = loaded;
+        var newInfo = await deviceInfoLoader.LoadAsync();
         // Device info is sent only when it differs from the last one sent, and stored only after
         // the server accepted it.
         if (!newInfo.Equals(cachedData.DeviceInfo))
