@@ -5,7 +5,7 @@ using System;
 
 namespace QuareFen.BrivoVia.DeviceIdentification;
 
-public class DeviceIdService : QuareFen.BrivoVia.DeviceIdentification.IDeviceIdService
+public class DeviceIdService : IDeviceIdService
 {
     private readonly ISharedSettingsRepository sharedSettingsRepository;
     private readonly IDeviceIdProvider deviceIdProvider;

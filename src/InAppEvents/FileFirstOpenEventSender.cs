@@ -90,8 +90,8 @@ public sealed class FileFirstOpenEventSender : IFileFirstOpenEventSender
         string normalized = fileType?.TrimStart('.').ToLowerInvariant();
         return new InAppEventReport
         {
-            Name = "FileFirstOpen",
-            Parameters = string.IsNullOrEmpty(normalized) ? null : new Dictionary<string, string> { ["file_type"] = normalized },
+            Name = InAppEventNames.FileFirstOpen,
+            Parameters = string.IsNullOrEmpty(normalized) ? null : new Dictionary<string, string> { [InAppEventParameterNames.FileType] = normalized },
         };
     }
 

@@ -41,7 +41,7 @@ namespace QuareFen.BrivoVia.Data.Events
         {
             // Returns a fresh dictionary, so changing the result does not affect the builder, and
             // Build can be called more than once.
-            return payload.ToDictionary((KeyValuePair<string, string> kvp) => kvp.Key, (KeyValuePair<string, string> kvp) => kvp.Value);
+            return payload.ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
         }
     }
 }

@@ -39,9 +39,9 @@ namespace QuareFen.BrivoVia.Data.Extensions
             }
             // Missing subscription lists become empty arrays, so callers never receive null for
             // these three properties.
-            purchaseInfo.ExpiringSubscriptions = features?.ExpiringSubscriptions?.Select((ExpiringSubscription subscription) => subscription.ToExpiringSubscriptionData())?.ToArray() ?? new ExpiringSubscriptionData[0];
-            purchaseInfo.ExpiredSubscriptions = features?.ExpiredSubscriptions?.Select((ExpiredSubscription subscription) => subscription.ToExpiredSubscriptionData())?.ToArray() ?? new ExpiredSubscriptionData[0];
-            purchaseInfo.SubscriptionsWithFullSlots = features?.SubscriptionsWithFullSlots?.Select((FullSlotsSubscription subscription) => subscription.ToFullSlotsSubscriptionData())?.ToArray() ?? new FullSlotsSubscriptionData[0];
+            purchaseInfo.ExpiringSubscriptions = features?.ExpiringSubscriptions?.Select(subscription => subscription.ToExpiringSubscriptionData())?.ToArray() ?? new ExpiringSubscriptionData[0];
+            purchaseInfo.ExpiredSubscriptions = features?.ExpiredSubscriptions?.Select(subscription => subscription.ToExpiredSubscriptionData())?.ToArray() ?? new ExpiredSubscriptionData[0];
+            purchaseInfo.SubscriptionsWithFullSlots = features?.SubscriptionsWithFullSlots?.Select(subscription => subscription.ToFullSlotsSubscriptionData())?.ToArray() ?? new FullSlotsSubscriptionData[0];
             return purchaseInfo;
         }
 
